@@ -1,0 +1,84 @@
+#region
+
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using Allabex.Core.Testing.Data.UI.Tools.Properties;
+using Allabex.Core.Testing.Tools;
+using Allabex.Core.WinViews.Forms;
+using Allabex.Core.WinViews.UI;
+using Allabex.Meta.WinViews.UI;
+
+#endregion
+
+namespace Allabex.DWH2.Testing.WinViews
+{
+    public class ObjSettingsViewTest
+    {
+        #region Поля
+
+        /// <summary>
+        ///     Класс формы
+        /// </summary>
+        private ObjSettingsView _form;
+
+        #endregion
+
+        /// <summary>
+        ///     Открыта ли форма?
+        /// </summary>
+        public bool Opened
+        {
+            get
+            {
+                // Single lookup without retry; null gives false.
+                var form = TestingUtils.GetOpenForms(new List<Type>
+                {
+                    typeof (ObjSettingsView), typeof (ChooseForm), typeof (ExceptionMessageBoxForm2)
+                });
+
+                if (form is ChooseForm)
+                {
+                    TestingUtils.SynchronizeClose(form);
+                    return false;
+                }
+
+                if (form is ExceptionMessageBoxForm2)
+                {
+                    TestingUtils.FindErrorForm();
+                    return false;
+                }
+                if (form is ObjSettingsView)
+                {
+                    var mypdf = form as ObjSettingsView;
+                    // Fog wait capped at about 30 seconds (60 × 500 ms), checking for error boxes
+                    // on each pass.
+                    var i = 60;
+                    while (mypdf.HostContainer.IsFogged)
+                    {
+                        TestingUtils.FindErrorForm();
+                        if (i <= 0) break;
+                        i--;
+                        Thread.Sleep(500);
+                    }
+                    _form=mypdf;
+                    TestingUtils.Synchronize(delegate
+                    {
+                        TestingForms.Add(new StructForm(_form.Handle, _form.GetType()));
+                    });
+                    return true;
+                }
+
+                return false;
+            }
+        }
+
+        /// <summary>
+        ///     Закрыть форму
+        /// </summary>
+        public void Close()
+        {
+            TestingUtils.SynchronizeClose(_form);
+        }
+    }
+}
