@@ -1,5 +1,6 @@
 namespace Allabex.DWH2.Testing.TestSuite
 {
+    using TestingUtils = Allabex.DWH2.Testing.TestingUtils;
     using System.ComponentModel;
     using System.Windows.Forms;
     using Core.Testing.Data;

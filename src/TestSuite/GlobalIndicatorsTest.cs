@@ -8,6 +8,7 @@ using Allabex.DWH2.Testing.WinViews;
 using System.IO;
 using System.Windows.Forms;
 using Task = Allabex.Core.Testing.Data.UI.Tools.Task;
+using Properties = Allabex.Core.Testing.Data.UI.Tools.Properties;
 
 #endregion
 

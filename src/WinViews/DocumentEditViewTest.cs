@@ -1,5 +1,6 @@
 namespace Allabex.DWH2.Testing.WinViews
 {
+	using TestingUtils = Allabex.DWH2.Testing.TestingUtils;
 	using System;
 	using System.Collections.Generic;
 	using System.Windows.Forms;
