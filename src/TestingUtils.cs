@@ -874,7 +874,8 @@ namespace Allabex.DWH2.Testing
 
         public static Form GetOpenForm(Int32 loop)
         {
-            // Chooser and HTML forms are not treated as the opened form.
+            // FindOpenForms returns the visible open forms of these listed types, so ChooseForm and
+            // HtmlForm ones are the only forms looked at here.
             List<Type> ignoreTypes = new List<Type> { typeof(ChooseForm), typeof(HtmlForm) };
             try
             {

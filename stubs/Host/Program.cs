@@ -1,0 +1,112 @@
+// Stand-in for the autotest host: `Host STEP...` runs a task of those steps in the application stand-in and prints
+// its log; `Host --stats TASK [PRODUCT]` opens the result viewer.
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using Allabex.Core.Multithreading.SynchronizationContexts;
+using Allabex.Core.Testing.Data;
+using Allabex.Core.Testing.Data.Autotest;
+using Allabex.Core.Testing.Data.Autotest.Settings;
+using Allabex.Core.Testing.Data.UI.Editors;
+using Allabex.Core.WinViews.UI;
+using Allabex.DWH2.Testing;
+
+namespace Host
+{
+    internal static partial class Program
+    {
+        [STAThread]
+        private static int Main(string[] args)
+        {
+            Console.OutputEncoding = new UTF8Encoding(false);
+            if (args.Length > 0 && args[0] == "--stats")
+            {
+                int exitCode = 2;
+                Stats(args, ref exitCode);
+                return exitCode;
+            }
+            if (args.Length == 0 || args.Any(step => step.LastIndexOf('.') < 1))
+            {
+                Console.Error.WriteLine("usage: Host Full.Type.Name.Method...  |  Host --stats TASK [PRODUCT]");
+                return 2;
+            }
+            int link = CreateTask(args);
+            // A step's exception ends the AutoTest thread, and with it the process once this handler returns.
+            AppDomain.CurrentDomain.UnhandledException += (s, e) =>
+            {
+                Finish(link, e.ExceptionObject as Exception);
+                Environment.Exit(1);
+            };
+            var mainForm = new MainForm();
+            mainForm.Shown += (s, e) =>
+            {
+                MainThreadSynchronizationContext.Context = new WindowsFormsSynchronizationContext();
+                SystemParameters.TaskLink = link;
+                Allabex.DWH2.Testing.HandTest.HandTest.Run(link);
+            };
+            Application.Run(mainForm);
+            Finish(link, null);
+            return 0;
+        }
+
+        /// <summary>A new desktop task (pack_link set) whose References are the steps; returns its link.</summary>
+        private static int CreateTask(string[] steps)
+        {
+            var parameters = new TestTaskParameters
+            {
+                References = steps.Select(step => new CombinedType
+                {
+                    Type = step.Substring(0, step.LastIndexOf('.')), Method = step.Substring(step.LastIndexOf('.') + 1)
+                }).ToList()
+            };
+            var xml = new StringWriter();
+            new XmlSerializer(typeof(TestTaskParameters)).Serialize(xml, parameters);
+            using (var context = new AutotestContext())
+            {
+                var task = new task
+                {
+                    status = TestTaskStatus.Run.ToString(), date_execute = DateTime.Now, product_link = 1, pack_link = 1,
+                    parameters = xml.ToString()
+                };
+                context.tasks.Add(task);
+                context.SaveChanges();
+                return task.link;
+            }
+        }
+
+        /// <summary>Marks the task (Pass, or Fail with the error logged) and prints its log.</summary>
+        private static void Finish(int link, Exception error)
+        {
+            using (var context = new AutotestContext())
+            {
+                var task = context.tasks.First(t => t.link == link);
+                task.status = (error == null ? TestTaskStatus.Pass : TestTaskStatus.Fail).ToString();
+                task.date_finished = DateTime.Now;
+                if (error != null)
+                    context.logs.Add(new log
+                    {
+                        task_link = link, message_type = MessageType.Error.ToString(), date_when = DateTime.Now,
+                        message = (error.InnerException ?? error).ToString()
+                    });
+                context.SaveChanges();
+                Console.WriteLine("Task {0}: {1}", link, task.status);
+                foreach (var l in context.logs.Where(l => l.task_link == link))
+                    Console.WriteLine(string.Join(" ", new[]
+                    {
+                        l.date_when.ToString("HH:mm:ss"), l.message_type, l.message,
+                        l.message_type == MessageType.BeginRegime.ToString() ? "[" + l.form_regime + "]" : null,
+                        l.memory == null ? null : l.memory + " MB"
+                    }.Where(part => !string.IsNullOrEmpty(part))));
+            }
+        }
+
+        // ---------------------------------------------------------------------------------------------------------
+        // `Host --stats TASK [PRODUCT]`: the result viewer (Statistics.DrawLines / Statistics.All). Implemented in its
+        // own file of this partial class; sets exitCode (left at 2 while it is not there).
+        // ---------------------------------------------------------------------------------------------------------
+        static partial void Stats(string[] args, ref int exitCode);
+    }
+}
