@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+using Allabex.Core.Testing.Data.UI.Editors;
+using Allabex.DWH2.DataModel.Data;
+
+namespace Allabex.DWH2.Testing.Tests
+{
+    /// <summary>A grid row with a name and an id, as the steps' grids hold.</summary>
+    public class NamedRow : ITestableData
+    {
+        public string Name { get; set; }
+        public int Id { get; set; }
+    }
+
+    /// <summary>A fresh store file of its own for one test ($AUTOTEST_STORE), deleted afterwards.</summary>
+    public abstract class StoreFile : IDisposable
+    {
+        protected readonly string StorePath = Path.Combine(Path.GetTempPath(), "autotest-" + Guid.NewGuid().ToString("N") + ".xml");
+
+        protected StoreFile() { Environment.SetEnvironmentVariable("AUTOTEST_STORE", StorePath); }
+
+        public virtual void Dispose()
+        {
+            Environment.SetEnvironmentVariable("AUTOTEST_STORE", null);
+            File.Delete(StorePath);
+        }
+
+        /// <summary>The XML of TestTaskParameters whose References are the "Type.Method" steps.</summary>
+        protected static string Parameters(params string[] steps)
+        {
+            var parameters = new TestTaskParameters
+            {
+                References = steps.Select(s => new CombinedType { Type = s.Substring(0, s.LastIndexOf('.')), Method = s.Substring(s.LastIndexOf('.') + 1) }).ToList()
+            };
+            var xml = new StringWriter();
+            new XmlSerializer(typeof(TestTaskParameters)).Serialize(xml, parameters);
+            return xml.ToString();
+        }
+    }
+}
