@@ -40,20 +40,40 @@ namespace Host
                 Finish(link, e.ExceptionObject as Exception);
                 Environment.Exit(1);
             };
-            var mainForm = new MainForm();
-            mainForm.Shown += (s, e) =>
-            {
-                MainThreadSynchronizationContext.Context = new WindowsFormsSynchronizationContext();
-                SystemParameters.TaskLink = link;
-                Allabex.DWH2.Testing.HandTest.HandTest.Run(link);
-            };
-            Application.Run(mainForm);
+            RunTask(link);
             Finish(link, null);
             return 0;
         }
 
+        /// <summary>Starts the application, runs the task through HandTest.Run once it is shown, returns when it closes.</summary>
+        internal static void RunTask(int link)
+        {
+            var mainForm = new MainForm();
+            mainForm.Shown += (s, e) =>
+            {
+                MainThreadSynchronizationContext.Context = new FormContext(mainForm);
+                SystemParameters.TaskLink = link;
+                Allabex.DWH2.Testing.HandTest.HandTest.Run(link);
+            };
+            Application.Run(mainForm);
+        }
+
+        /// <summary>
+        /// The UI thread's context, marshalled through the main window. Mono's WindowsFormsSynchronizationContext
+        /// marshals through a control made on the first UI thread of the process, so a second run in one process
+        /// (the tests) would wait for ever.
+        /// </summary>
+        private class FormContext : System.Threading.SynchronizationContext
+        {
+            private readonly Control _control;
+
+            public FormContext(Control control) { _control = control; }
+
+            public override void Send(System.Threading.SendOrPostCallback d, object state) { _control.Invoke(d, state); }
+        }
+
         /// <summary>A new desktop task (pack_link set) whose References are the steps; returns its link.</summary>
-        private static int CreateTask(string[] steps)
+        internal static int CreateTask(string[] steps)
         {
             var parameters = new TestTaskParameters
             {
