@@ -11,6 +11,7 @@ using Allabex.Core.Testing.Data;
 using Allabex.Core.Testing.Data.Autotest;
 using Allabex.Core.Testing.Data.Autotest.Settings;
 using Allabex.Core.Testing.Data.UI.Editors;
+using Allabex.Core.WinViews.Forms;
 using Allabex.Core.WinViews.UI;
 using Allabex.DWH2.Testing;
 
@@ -40,8 +41,11 @@ namespace Host
                 Finish(link, e.ExceptionObject as Exception);
                 Environment.Exit(1);
             };
+            // As in the application: an error in a UI event goes to its error box (which the steps' FindErrorForm logs).
+            Application.ThreadException += (s, e) => ExceptionMessageBoxForm2.ShowError(null, e.Exception.ToString());
             RunTask(link);
             Finish(link, null);
+            Environment.Exit(0); // a step still running (the window closed by hand) must not keep the process alive
             return 0;
         }
 
