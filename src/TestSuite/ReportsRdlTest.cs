@@ -649,7 +649,7 @@ namespace Allabex.DWH2.Testing.TestSuite
 
                             if (folderNav != null)
                             {
-                                ProcessUtils.SendProcessInfo(string.Format("Выделяем узел \"Справочники\" в навигаторе."));
+                                ProcessUtils.SendProcessInfo(string.Format("Выделяем узел \"Отчеты\" в навигаторе."));
                                 // The target node is found by its visible text, so renaming that
                                 // tree node in the client would break the lookup.
                                 var node = TestingUtils.FindNodeByText(folderNav.MainTreeQA, "Отчеты");
