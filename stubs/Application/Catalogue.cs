@@ -47,7 +47,7 @@ namespace Allabex.DWH2.DataModel.Data
     /// <summary>An EOD template (EODTemplatesListView rows).</summary>
     public partial class EodTemplate : CatalogueRow { public EodTemplate(string code, string name) : base(code, name) { } }
 
-    /// <summary>The in-memory catalogue. h5/h6 add their own seeding in SeedIssue6/SeedIssue7 (partial methods).</summary>
+    /// <summary>The in-memory catalogue, seeded once at start.</summary>
     public static partial class Catalogue
     {
         static int lastId;
@@ -62,8 +62,7 @@ namespace Allabex.DWH2.DataModel.Data
         /// <summary>The templates of one kind (EntityType.Dictionary or EntityType.Source), as a new list.</summary>
         public static List<Entity> Templates(EntityType type) { return Entities.Where(e => e.Type == type).ToList(); }
 
-        static partial void SeedIssue6();
-        static partial void SeedIssue7();
+        static partial void SeedEodLog();
 
         /// <summary>Fills the catalogue once (MainForm calls it at start).</summary>
         public static void Seed()
@@ -78,8 +77,7 @@ namespace Allabex.DWH2.DataModel.Data
                 Reports.Add(new RdlReport("RDL" + i, "Отчет RDL " + i));
                 EodTemplates.Add(new EodTemplate("EOD" + i, "Шаблон ЭОД " + i));
             }
-            SeedIssue6();
-            SeedIssue7();
+            SeedEodLog();
         }
 
         static void AddTemplate(EntityType type, EntityObjectType objectType, string kind, int i)

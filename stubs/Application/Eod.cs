@@ -26,7 +26,7 @@ namespace Allabex.DWH2.DataModel.Data
     {
         public static readonly List<EodLogEntry> EodLog = new List<EodLogEntry>();
 
-        static partial void SeedIssue7() { foreach (var t in EodTemplates) EodLog.Add(new EodLogEntry(t, "Шаблон выполнен")); }
+        static partial void SeedEodLog() { foreach (var t in EodTemplates) EodLog.Add(new EodLogEntry(t, "Шаблон выполнен")); }
     }
 }
 
