@@ -97,6 +97,7 @@ namespace Allabex.DWH2.WinViews.Forms
         public readonly UltraNumericEditor NumericWholeQA = new UltraNumericEditor { Dock = DockStyle.Top, Value = 10 };
         public readonly UltraNumericEditor NumericFractQA = new UltraNumericEditor { Dock = DockStyle.Top };
         public readonly UltraButton ButtonOKQA = new UltraButton { Text = "ОК", Width = 100, DialogResult = DialogResult.OK };
+
         public AttributeTypeForm(string current)
         {
             SelectedType = current;
@@ -168,7 +169,7 @@ namespace Allabex.DWH2.WinViews.UI
             return (g.ActiveRow ?? (g.Rows.Count > 0 ? g.Rows[0] : null))?.ListObject as T;
         }
 
-        /// <summary>Fogs the view for a while (the steps wait for it), then runs then.</summary>
+        /// <summary>Fogs the view for a while (the steps wait for it), then runs then (unless the view is closed by then).</summary>
         internal static void Fog(WinView view, int ms, Action then = null)
         {
             view.HostContainer.IsFogged = true;
@@ -177,7 +178,7 @@ namespace Allabex.DWH2.WinViews.UI
             {
                 timer.Dispose();
                 view.HostContainer.IsFogged = false;
-                then?.Invoke();
+                if (!view.IsDisposed) then?.Invoke();
             };
             timer.Start();
         }
@@ -274,7 +275,8 @@ namespace Allabex.DWH2.WinViews.UI
     public class EntityItemView : WinView
     {
         public Entity EntityQA { get; private set; }
-        public readonly LabelTextEditor TextCodeQA = new LabelTextEditor { Dock = DockStyle.Top };
+        // Multiline: Mono's single-line TextBox takes a long typed text very slowly (minutes for 1000 letters).
+        public readonly LabelTextEditor TextCodeQA = new LabelTextEditor { Dock = DockStyle.Top, Multiline = true, Height = 24 };
         public readonly MultilineTextEditor TextNameQA = new MultilineTextEditor { Dock = DockStyle.Top };
         public readonly UltraCheckEditor UceStatusedQA = new UltraCheckEditor { Text = "Аналитический", Width = 150 };
         public readonly UltraCheckEditor UceSignedQA = new UltraCheckEditor { Text = "Электронная подпись", Width = 170 };

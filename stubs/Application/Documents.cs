@@ -115,7 +115,8 @@ namespace Allabex.DWH2.WinViews.UI
     /// <summary>The designer of an object: code, name, its structure tree and the grid of the selected attribute.</summary>
     public class DocumentDesignerView : WinView
     {
-        public readonly LabelTextEditor TextCodeQa = new LabelTextEditor { Dock = DockStyle.Top };
+        // Multiline: see EntityItemView.TextCodeQA.
+        public readonly LabelTextEditor TextCodeQa = new LabelTextEditor { Dock = DockStyle.Top, Multiline = true, Height = 24 };
         public readonly MultilineTextEditor TextNameQa = new MultilineTextEditor { Dock = DockStyle.Top };
         public readonly KSStyledPropertyGrid AttributePropertyGridQa = new KSStyledPropertyGrid { Dock = DockStyle.Fill };
         public readonly DocumentStructureTree StructureTreeQa = new DocumentStructureTree { Dock = DockStyle.Left, Width = 420 };

@@ -197,9 +197,18 @@ namespace Allabex.DWH2.WinViews.UI
             }
             if (ChooseForm.Ask(this, "Выгрузить объекты (" + rows.Count + ") в папку \"" + folder + "\"?", ChooseForm.Yes, ChooseForm.No) != DialogResult.Yes) return;
             var properties = (ObjectProperties)propertiesGridQa.SelectedObject;
-            Directory.CreateDirectory(folder);
             var file = Path.Combine(folder, "export_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".xml");
-            new XElement("export", new XAttribute("code", properties.Code ?? ""), new XAttribute("name", properties.Name ?? ""), rows.Select(Exchange.Save)).Save(file);
+            try
+            {
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(file, new XElement("export", new XAttribute("code", properties.Code ?? ""), new XAttribute("name", properties.Name ?? ""),
+                    rows.Select(Exchange.Save)).ToString());
+            }
+            catch (Exception e)
+            {
+                ExceptionMessageBoxForm2.ShowError(this, e.Message);
+                return;
+            }
             ChooseForm.Ask(this, "Экспорт завершен: " + file, ChooseForm.Ok);
         }
     }
@@ -224,7 +233,8 @@ namespace Allabex.DWH2.WinViews.UI
             open.Click += (s, e) =>
             {
                 if (!File.Exists(path.Text)) return;
-                Exchange.Import(XElement.Load(path.Text), list);
+                try { Exchange.Import(XElement.Parse(File.ReadAllText(path.Text)), list); }
+                catch (Exception ex) { ExceptionMessageBoxForm2.ShowError(Owner, ex.Message); }
                 changed?.Invoke();
                 DialogResult = DialogResult.OK;
             };

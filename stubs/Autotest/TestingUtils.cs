@@ -51,6 +51,7 @@ namespace Allabex.Core.Testing.Tools
             return parent.Controls.Cast<Control>().SelectMany(c => (c is ButtonBase ? new string[0] : new[] { c.Text }).Concat(Texts(c)));
         }
 
+        /// <summary>The same search: error boxes are forms of their own, whichever form they come from.</summary>
         public static void FindErrorForm(Form form)
         {
             FindErrorForm();
