@@ -288,9 +288,11 @@ namespace Allabex.DWH2.Testing
                             // Hide the legend (if necessary).
                             chartError.Legend.Visibility = DevExpress.Utils.DefaultBoolean.False;
                             // Fill lets the error chart take the width left to the right of the
-                            // coverage pie, which is docked Left.
+                            // coverage pie, which is docked Left: docking is laid out from the back
+                            // of the z-order, so the Fill chart must come to the front.
                             chartError.Dock = DockStyle.Fill;
                             panelTest.Controls.Add(chartError);
+                            chartError.BringToFront();
                         }
                     }
                 }

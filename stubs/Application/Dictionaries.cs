@@ -236,7 +236,8 @@ namespace Allabex.DWH2.WinViews.UI
                     HtmlForm.ShowHtml(this, "Удаление", "<html><body>Макет \"" + entity.Name + "\" удален.</body></html>");
                     break;
                 case "Запустить синхронизацию НСИ":
-                    ViewKit.Fog(this, 1000, () => ChooseForm.Ask(this, "Синхронизация НСИ макета \"" + entity.Name + "\" выполнена.", ChooseForm.Ok));
+                    // Synchronisation goes to the NSI server, which this stand-in has not got.
+                    ExceptionMessageBoxForm2.ShowError(this, "Синхронизация НСИ макета \"" + entity.Name + "\": сервер НСИ не задан.");
                     break;
             }
         }
