@@ -58,6 +58,9 @@ namespace Allabex.DWH2.Testing.Tests
             // 3 logged errors, 2 unique records: 1 repeat.
             Assert.Equal(new[] { "Повторы=1", "Уникальные=2" }, series["Ошибки"]);
             Assert.Equal(5, series.Count);
+            // The error pie sits beside the coverage pie, not under it.
+            var pies = panel.Controls.OfType<Panel>().Single().Controls.OfType<ChartControl>().ToList();
+            Assert.Equal(pies.Single(p => p.Dock == DockStyle.Left).Right, pies.Single(p => p.Dock == DockStyle.Fill).Left);
         }
 
         /// <summary>Every configured screen seen: only the tested slice; no memory samples, no errors: no other chart.</summary>
