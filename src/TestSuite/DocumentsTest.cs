@@ -564,9 +564,7 @@ namespace Allabex.DWH2.Testing.TestSuite
             if (main.Opened)
             {
                 ProcessUtils.SendProcessInfo("Открываем список \"Макеты источников данных\".");
-                // This step opens the list with OpenDictionaries, while most other checks use
-                // OpenDocuments.
-                main.OpenDictionaries();
+                main.OpenDocuments();
 
                 var list = new EntityListViewTest();
                 if (list.Opened)
@@ -669,8 +667,7 @@ namespace Allabex.DWH2.Testing.TestSuite
                     if (main.Opened)
                     {
                         ProcessUtils.SendProcessInfo("Открываем список \"Макеты источников данных\".");
-                        // As in the layout export, this step opens the list with OpenDictionaries.
-                        main.OpenDictionaries();
+                        main.OpenDocuments();
 
                         var entity = new EntityListViewTest();
                         if (entity.Opened)
