@@ -110,9 +110,9 @@ namespace Allabex.DWH2.Testing.TestSuite
         {
             // This creates a new layout with random code and name, one new attribute with the
             // required, key and protocol flags set, and a random data type, then saves it.
-            LogTool.Begin("Верификация процедуры генерации структуры в макетах источников данных.", true, -1);
+            LogTool.Begin("Верификация процедуры создания макета источников данных.", true, -1);
 
-            ProcessUtils.SendProcessInfo("Подготовка к верификации процедуры генерации структуры в макетах источников данных.");
+            ProcessUtils.SendProcessInfo("Подготовка к верификации процедуры создания макета источников данных.");
 
             var main = new MainFormTest();
             if (main.Opened)
