@@ -45,7 +45,7 @@ namespace Allabex.DWH2.Testing.Tests
         {
             using (var c = new AutotestContext())
             {
-                c.tasks.Add(new task { link = 1, parameters = Parameters() });
+                c.tasks.Add(new task { link = 1, parameters = Host.Program.Parameters() });
                 c.SaveChanges();
             }
             var loaded = TestTaskParameters.Load(1);
@@ -65,9 +65,9 @@ namespace Allabex.DWH2.Testing.Tests
             {
                 c.servers.Add(new server { link = 1, name = "srv-db" });
                 c.servers.Add(new server { link = 2, name = "" });
-                c.tasks.Add(new task { link = 1, server_link = 1, parameters = Parameters() });
-                c.tasks.Add(new task { link = 2, server_link = 2, parameters = Parameters() });
-                c.tasks.Add(new task { link = 3, parameters = Parameters() });
+                c.tasks.Add(new task { link = 1, server_link = 1, parameters = Host.Program.Parameters() });
+                c.tasks.Add(new task { link = 2, server_link = 2, parameters = Host.Program.Parameters() });
+                c.tasks.Add(new task { link = 3, parameters = Host.Program.Parameters() });
                 c.SaveChanges();
             }
 

@@ -26,8 +26,8 @@ namespace Allabex.DWH2.Testing.Tests
         {
             using (var c = new AutotestContext())
             {
-                c.tasks.Add(new task { link = 1, parameters = Parameters("S.A", "S.B", "S.A", "S.C") });
-                c.tasks.Add(new task { link = 2, parameters = Parameters("S.B") });
+                c.tasks.Add(new task { link = 1, parameters = Host.Program.Parameters("S.A", "S.B", "S.A", "S.C") });
+                c.tasks.Add(new task { link = 2, parameters = Host.Program.Parameters("S.B") });
                 c.logs.AddRange(new[]
                 {
                     Log(1, MessageType.BeginRegime, "S.A", 0, true),
@@ -69,7 +69,7 @@ namespace Allabex.DWH2.Testing.Tests
         {
             using (var c = new AutotestContext())
             {
-                c.tasks.Add(new task { link = 1, parameters = Parameters("S.A", "S.B") });
+                c.tasks.Add(new task { link = 1, parameters = Host.Program.Parameters("S.A", "S.B") });
                 c.logs.AddRange(new[] { Log(1, MessageType.BeginRegime, "S.A", 0, true), Log(1, MessageType.BeginRegime, "S.B", 1, true), Log(1, MessageType.BeginRegime, "S.B", 2, true) });
                 c.SaveChanges();
             }

@@ -1,9 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Xml.Serialization;
-using Allabex.Core.Testing.Data.UI.Editors;
 using Allabex.DWH2.DataModel.Data;
 
 namespace Allabex.DWH2.Testing.Tests
@@ -26,18 +22,6 @@ namespace Allabex.DWH2.Testing.Tests
         {
             Environment.SetEnvironmentVariable("AUTOTEST_STORE", null);
             File.Delete(StorePath);
-        }
-
-        /// <summary>The XML of TestTaskParameters whose References are the "Type.Method" steps.</summary>
-        protected static string Parameters(params string[] steps)
-        {
-            var parameters = new TestTaskParameters
-            {
-                References = steps.Select(s => new CombinedType { Type = s.Substring(0, s.LastIndexOf('.')), Method = s.Substring(s.LastIndexOf('.') + 1) }).ToList()
-            };
-            var xml = new StringWriter();
-            new XmlSerializer(typeof(TestTaskParameters)).Serialize(xml, parameters);
-            return xml.ToString();
         }
     }
 }

@@ -277,7 +277,7 @@ namespace Allabex.DWH2.WinViews.UI
     {
         public Entity EntityQA { get; private set; }
         // Multiline: Mono's single-line TextBox takes a long typed text very slowly (minutes for 1000 letters).
-        public readonly LabelTextEditor TextCodeQA = new LabelTextEditor { Dock = DockStyle.Top, Multiline = true, Height = 24 };
+        public readonly LabelTextEditor TextCodeQA = new LabelTextEditor { Dock = DockStyle.Top };
         public readonly MultilineTextEditor TextNameQA = new MultilineTextEditor { Dock = DockStyle.Top };
         public readonly UltraCheckEditor UceStatusedQA = new UltraCheckEditor { Text = "Аналитический", Width = 150 };
         public readonly UltraCheckEditor UceSignedQA = new UltraCheckEditor { Text = "Электронная подпись", Width = 170 };

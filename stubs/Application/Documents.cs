@@ -116,7 +116,7 @@ namespace Allabex.DWH2.WinViews.UI
     public class DocumentDesignerView : WinView
     {
         // Multiline: see EntityItemView.TextCodeQA.
-        public readonly LabelTextEditor TextCodeQa = new LabelTextEditor { Dock = DockStyle.Top, Multiline = true, Height = 24 };
+        public readonly LabelTextEditor TextCodeQa = new LabelTextEditor { Dock = DockStyle.Top };
         public readonly MultilineTextEditor TextNameQa = new MultilineTextEditor { Dock = DockStyle.Top };
         public readonly KSStyledPropertyGrid AttributePropertyGridQa = new KSStyledPropertyGrid { Dock = DockStyle.Fill };
         public readonly DocumentStructureTree StructureTreeQa = new DocumentStructureTree { Dock = DockStyle.Left, Width = 420 };

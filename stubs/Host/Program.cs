@@ -79,6 +79,22 @@ namespace Host
         /// <summary>A new desktop task (pack_link set) whose References are the steps; returns its link.</summary>
         internal static int CreateTask(string[] steps)
         {
+            using (var context = new AutotestContext())
+            {
+                var task = new task
+                {
+                    status = TestTaskStatus.Run.ToString(), date_execute = DateTime.Now, product_link = 1, pack_link = 1,
+                    parameters = Parameters(steps)
+                };
+                context.tasks.Add(task);
+                context.SaveChanges();
+                return task.link;
+            }
+        }
+
+        /// <summary>The XML of TestTaskParameters whose References are the "Type.Method" steps.</summary>
+        internal static string Parameters(params string[] steps)
+        {
             var parameters = new TestTaskParameters
             {
                 References = steps.Select(step => new CombinedType
@@ -88,17 +104,7 @@ namespace Host
             };
             var xml = new StringWriter();
             new XmlSerializer(typeof(TestTaskParameters)).Serialize(xml, parameters);
-            using (var context = new AutotestContext())
-            {
-                var task = new task
-                {
-                    status = TestTaskStatus.Run.ToString(), date_execute = DateTime.Now, product_link = 1, pack_link = 1,
-                    parameters = xml.ToString()
-                };
-                context.tasks.Add(task);
-                context.SaveChanges();
-                return task.link;
-            }
+            return xml.ToString();
         }
 
         /// <summary>Marks the task (Pass, or Fail with the error logged) and prints its log.</summary>
