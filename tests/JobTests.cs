@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using Allabex.Core.Testing.Data;
 using Allabex.Core.Testing.Data.Autotest;
 using Allabex.Core.Testing.Data.UI.Tools.Properties;
+using Allabex.Core.WinViews.Forms;
 using Allabex.DWH2.DataModel.Data;
 using Allabex.DWH2.DataModel.Data.VirtualObjects;
 using Allabex.DWH2.Dynamic.Data;
@@ -75,6 +77,23 @@ namespace Allabex.DWH2.Testing.Tests
 
             var id = Ids(link, "Макет справочника").Single();
             Assert.Contains(Catalogue.Templates(EntityType.Dictionary), e => e.Id == id);
+            NoError(link);
+        }
+
+        [Fact]
+        public void DictionaryTemplates_SynchronisationMessageIsClosedByItsOk()
+        {
+            var hooked = new HashSet<Form>();
+            var answers = new List<DialogResult>();
+            EventHandler watch = (s, e) =>
+            {
+                foreach (var form in Application.OpenForms.OfType<ChooseForm>().Where(hooked.Add).ToList())
+                    form.FormClosed += (f, c) => answers.Add(((Form)f).DialogResult);
+            };
+
+            var link = Run(watch, "DictionariesTest.SynchronizeMaketDictionaryVerification");
+
+            Assert.Equal(DialogResult.OK, Assert.Single(answers));
             NoError(link);
         }
 

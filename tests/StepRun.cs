@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Allabex.Core.Testing.Data.Autotest;
 using Xunit;
 
@@ -32,10 +33,18 @@ namespace Allabex.DWH2.Testing.Tests
         }
 
         /// <summary>Runs a task of the "Type.Method" steps in this process and returns its link.</summary>
-        protected static int Run(params string[] steps)
+        protected static int Run(params string[] steps) { return Run(null, steps); }
+
+        /// <summary>The same, with idle (when given) called on the application's UI thread whenever it is idle.</summary>
+        protected static int Run(EventHandler idle, params string[] steps)
         {
             var link = Host.Program.CreateTask(steps.Select(s => "Allabex.DWH2.Testing.TestSuite." + s).ToArray());
-            var ui = new Thread(() => Host.Program.RunTask(link));
+            var ui = new Thread(() =>
+            {
+                if (idle != null) Application.Idle += idle;
+                Host.Program.RunTask(link);
+                if (idle != null) Application.Idle -= idle;
+            });
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
             Assert.True(ui.Join(TimeSpan.FromMinutes(10)), "the application did not close");

@@ -817,8 +817,8 @@ namespace Allabex.DWH2.Testing.TestSuite
         public static void CloneFormEditVerification()
         {
             // Clones a random edit form with every tree node checked and new random code and name.
-            LogTool.Begin("Верификация процедуры удаления формы редактирования.");
-            ProcessUtils.SendProcessInfo("Подготовка к верификации процедуры удаления формы редактирования.");
+            LogTool.Begin("Верификация процедуры клонирования формы редактирования.");
+            ProcessUtils.SendProcessInfo("Подготовка к верификации процедуры клонирования формы редактирования.");
             var mainForm = new MainFormTest();
             if (mainForm.Opened)
             {
@@ -1215,8 +1215,8 @@ namespace Allabex.DWH2.Testing.TestSuite
         {
             // Prints a random reference book and leaves the report window through its ignore
             // button.
-            LogTool.Begin("Верификация процедуры создания элемента справочника.");
-            ProcessUtils.SendProcessInfo("Подготовка к верификации процедуры создания элемента справочника.");
+            LogTool.Begin("Верификация процедуры печати справочника.");
+            ProcessUtils.SendProcessInfo("Подготовка к верификации процедуры печати справочника.");
             var mainForm = new MainFormTest();
             if (mainForm.Opened)
             {

@@ -236,8 +236,7 @@ namespace Allabex.DWH2.WinViews.UI
                     HtmlForm.ShowHtml(this, "Удаление", "<html><body>Макет \"" + entity.Name + "\" удален.</body></html>");
                     break;
                 case "Запустить синхронизацию НСИ":
-                    // Synchronisation goes to the NSI server, which this stand-in has not got.
-                    ExceptionMessageBoxForm2.ShowError(this, "Синхронизация НСИ макета \"" + entity.Name + "\": сервер НСИ не задан.");
+                    ChooseForm.Ask(this, "Синхронизация НСИ макета \"" + entity.Name + "\" выполнена.", ChooseForm.Ok);
                     break;
             }
         }
