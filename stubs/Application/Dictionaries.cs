@@ -236,7 +236,7 @@ namespace Allabex.DWH2.WinViews.UI
                     HtmlForm.ShowHtml(this, "Удаление", "<html><body>Макет \"" + entity.Name + "\" удален.</body></html>");
                     break;
                 case "Запустить синхронизацию НСИ":
-                    ChooseForm.Ask(this, "Синхронизация НСИ макета \"" + entity.Name + "\" выполнена.", ChooseForm.Ok);
+                    ViewKit.Fog(this, 1000, () => ChooseForm.Ask(this, "Синхронизация НСИ макета \"" + entity.Name + "\" выполнена.", ChooseForm.Ok));
                     break;
             }
         }
