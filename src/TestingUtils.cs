@@ -195,10 +195,8 @@ namespace Allabex.DWH2.Testing
         public static UltraTreeNode FindRandomNode(this UltraTree tree)
         {
             if (tree.Nodes.Count <= 0) return null;
-            // Next(1, Count - 1) has an exclusive upper bound, so with 4 top-level nodes only
-            // indexes 1 and 2 can be picked. The first and last nodes are never chosen, and with a
-            // single node Next(1, 0) throws.
-            return tree.Nodes[new Random().Next(1, tree.Nodes.Count - 1)];
+            // Next(0, Count) has an exclusive upper bound, so any top-level node can be picked.
+            return tree.Nodes[new Random().Next(0, tree.Nodes.Count)];
         }
 
         /// <summary>
@@ -366,16 +364,16 @@ namespace Allabex.DWH2.Testing
             }, null);
             WaitLong();
             SendKeys.SendWait("{F4}");
+            // F4 opens the value drop-down, and its holder form is looked up by type name from
+            // this thread, up to 100 × 500 ms, so the UI thread stays free to show it.
+            var _holder = formatitem != null ? FindOpenForm("DropDownHolder") : null;
             MainThreadSynchronizationContext.Send((d) =>
             {
                 try
                 {
                     if (formatitem != null)
                     {
-                        // F4 opens the value drop-down, and its holder form is looked up by type
-                        // name. This call waits on the UI thread while it runs, up to 100 × 500
-                        // ms.
-                        var _listbox = FindOpenForm("DropDownHolder").Controls[0] as ListBox;
+                        var _listbox = _holder.Controls[0] as ListBox;
                         if (_listbox != null)
                         {
                             // With one item that item is chosen. With more, Next(1, Count - 1)
@@ -458,7 +456,7 @@ namespace Allabex.DWH2.Testing
             if(dwhGrid.UltraGrid.Rows.Count > 0)
             {
                 //Выбираем случайную строку
-                int _rowIndex = new Random().Next(0, dwhGrid.UltraGrid.Rows.Count - 1);
+                int _rowIndex = new Random().Next(0, dwhGrid.UltraGrid.Rows.Count);
                 UltraGridRow _row = dwhGrid.UltraGrid.Rows[_rowIndex];
 
                 //Кликаем по колонке отметки, если она есть, иначе по первой видимой колонке

@@ -44,7 +44,10 @@ namespace Allabex.DWH2.Testing
                 // Layout stays suspended while the panel is rebuilt. Both the normal path and the
                 // catch block resume it, so it is never left suspended.
                 containerPanel.SuspendLayout();
-                containerPanel.Controls.Clear();
+                // The charts of an earlier drawing are disposed: removing them alone keeps their
+                // window handles.
+                while (containerPanel.Controls.Count > 0)
+                    containerPanel.Controls[0].Dispose();
 
                 // загрузка параметров выполнения теста
                 TestTaskParameters taskParameters = TestTaskParameters.Load(taskLink);
@@ -163,7 +166,7 @@ namespace Allabex.DWH2.Testing
 
                         chartMemory.ResumeLayout();
                         chartGdi.ResumeLayout();
-                        chartMemory.ResumeLayout();
+                        chartUserObjects.ResumeLayout();
                         containerPanel.Controls.Add(chartMemory);
                         containerPanel.Controls.Add(chartGdi);
                         containerPanel.Controls.Add(chartUserObjects);
@@ -209,11 +212,12 @@ namespace Allabex.DWH2.Testing
                         var vieChartControl = new ChartControl();
 
                         Series titleSeries = new Series("Полнота тестировния", ViewType.Pie);
-                        // The "remaining" slice is drawn only when the number of configured
-                        // screens differs from the number of distinct forms seen. For example, 10
-                        // configured screens with 7 matching forms gives slices of 7 and 3. When
-                        // the two counts are equal, only the tested slice appears.
-                        if (vieList.Count != forms.Count)
+                        // The "remaining" slice is drawn when the number of configured screens
+                        // differs from the number of distinct forms seen, or when a configured
+                        // screen was never reached. For example, 10 configured screens with 7
+                        // matching forms gives slices of 7 and 3. When every configured screen
+                        // was reached and the two counts are equal, only the tested slice appears.
+                        if (vieList.Count != forms.Count || vies3.Count > 0)
                         {
                             titleSeries.Points.Add(new SeriesPoint("Протестированно", new double[] { vies2 }));
                             titleSeries.Points.Add(new SeriesPoint("Осталось (или пропущено)", new double[] { vies3.Count }));

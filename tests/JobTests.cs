@@ -78,6 +78,8 @@ namespace Allabex.DWH2.Testing.Tests
             var id = Ids(link, "Макет справочника").Single();
             Assert.Contains(Catalogue.Templates(EntityType.Dictionary), e => e.Id == id);
             NoError(link);
+            // The steps of later tests pick any template at random: none may be left without dictionaries.
+            Catalogue.Entities.RemoveAll(e => e.Id == id);
         }
 
         [Fact]
@@ -128,6 +130,20 @@ namespace Allabex.DWH2.Testing.Tests
         }
 
         [Fact]
+        public void DataSourceTemplates_ExportedTemplateIsImportedAmongThem()
+        {
+            Catalogue.Seed();
+            var sources = Catalogue.Templates(EntityType.Source).Count;
+            var dictionaries = Catalogue.Templates(EntityType.Dictionary).Count;
+
+            var link = Run("DocumentsTest.ExportMaketDocumentVerification", "DocumentsTest.ImportMaketDocumentVerification");
+
+            Assert.Equal(sources + 1, Catalogue.Templates(EntityType.Source).Count);
+            Assert.Equal(dictionaries, Catalogue.Templates(EntityType.Dictionary).Count);
+            NoError(link);
+        }
+
+        [Fact]
         public void DataSources_CreatedDocumentWithVerifiedAttributesIsInItsTemplate()
         {
             Catalogue.Seed();
@@ -139,6 +155,8 @@ namespace Allabex.DWH2.Testing.Tests
             Assert.Single(created);
             Assert.Equal(EntityObjectType.Document, created[0].Type);
             NoError(link);
+            // Nor any document without edit forms.
+            created[0].Owner.Objects.Remove(created[0]);
         }
 
         [Fact]

@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Allabex.DWH2.DataModel.Data;
 using Allabex.DWH2.Designer.Controls;
@@ -43,6 +45,23 @@ namespace Allabex.DWH2.Testing.Tests
             Assert.Same(leaf, tree.FindNodeByFullPath(@"Root\Plain\Leaf", true));
             Assert.Null(tree.FindNodeByFullPath(@"Root\Plain\Leaf", false));
             Assert.Null(tree.FindNodeByFullPath("Leaf", true));
+        }
+
+        /// <summary>Any top-level node can be picked: a single one, the first and the last too.</summary>
+        [Fact]
+        public void FindRandomNode_CanPickEveryTopLevelNode()
+        {
+            var tree = new UltraTree();
+            var first = Add(tree.Nodes, "A");
+            Assert.Same(first, tree.FindRandomNode());
+            Add(tree.Nodes, "B");
+            Add(tree.Nodes, "C");
+
+            var picked = new HashSet<UltraTreeNode>();
+            // A new Random is seeded from the clock, so the tries are some milliseconds apart.
+            for (int i = 0; i < 200 && picked.Count < 3; i++, Thread.Sleep(16))
+                picked.Add(tree.FindRandomNode());
+            Assert.Equal(3, picked.Count);
         }
 
         /// <summary>"{+}" (as the designer writes it) means "+"; the first node in depth-first order wins.</summary>

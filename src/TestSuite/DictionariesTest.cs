@@ -1306,10 +1306,9 @@ namespace Allabex.DWH2.Testing.TestSuite
                                 TestingUtils.SetCellValue(exportForm.PropertiesGrid, "Код", TestingUtils.GenerateText(1000));
                                 ProcessUtils.SendProcessInfo("Заполняем поле \"Наименование\" произвольным текстом.");
                                 TestingUtils.SetCellValue(exportForm.PropertiesGrid, "Наименование", TestingUtils.GenerateText(1000));
-                                // This folder differs from OutputPath, and the import tests read
-                                // only OutputPath, so files written here are never imported by
-                                // this suite.
-                                string pathForExport = @"D:\ExportFolder";
+                                // The import tests read OutputPath, so the dictionary import
+                                // takes what is written here.
+                                string pathForExport = OutputPath;
                                 ProcessUtils.SendProcessInfo("Указываем путь \"" + pathForExport + "\" для выгрузки.");
                                 TestingUtils.Write(exportForm.TextBoxForPath, pathForExport);
                                 ProcessUtils.SendProcessInfo("Запускаем процедуру экспорта.");
@@ -1352,16 +1351,14 @@ namespace Allabex.DWH2.Testing.TestSuite
         public static void ImportDictionaryVerification()
         {
             // Import depends on an earlier export having left at least one file in OutputPath.
-            // ExportMaketDictionaryVerification writes there. With no folder or an empty folder,
-            // only a message is sent.
+            // ExportDictionaryVerification and ExportMaketDictionaryVerification write there. With
+            // no folder or an empty folder, only a message is sent.
+            LogTool.Begin("Верификация процедуры импорта справочника.");
             if (Directory.Exists(OutputPath) && Directory.GetFiles(OutputPath).Length > 0)
             {
                 // GetFiles lists only the top folder, not subfolders. Just the first returned file
                 // is imported, and .NET does not guarantee the order in which files are returned.
                 string exportPath = Directory.GetFiles(OutputPath)[0];
-                // LogTool.Begin runs only on the import branch, while LogTool.End at the bottom
-                // runs on both branches.
-                LogTool.Begin("Верификация процедуры импорта справочника.");
                 ProcessUtils.SendProcessInfo("Подготовка к верификации процедуры импорта справочника.");
                 var mainForm = new MainFormTest();
                 if (mainForm.Opened)
@@ -1808,10 +1805,10 @@ namespace Allabex.DWH2.Testing.TestSuite
         {
             // Needs a file left in OutputPath by an earlier export, and takes the first one
             // returned, like the reference-book import.
+            LogTool.Begin("Верификация процедуры импорта макета справочника.");
             if (Directory.Exists(OutputPath) && Directory.GetFiles(OutputPath).Length > 0)
             {
                 string exportPath = Directory.GetFiles(OutputPath)[0];
-                LogTool.Begin("Верификация процедуры импорта макета справочника.");
                 ProcessUtils.SendProcessInfo("Подготовка к верификации процедуры импорта макета справочника.");
                 var mainForm = new MainFormTest();
                 if (mainForm.Opened)

@@ -650,6 +650,8 @@ namespace Allabex.DWH2.Testing.TestSuite
             // Import reads what an export run has written to OutputPath, so this check needs an
             // export test to have run before it. With no folder, or an empty one, nothing is
             // opened and only a message is logged.
+            LogTool.Begin("Верификация процедуры импорта макета источников данных.", true, -1);
+
             if (System.IO.Directory.Exists(OutputPath))
             {
                 if (System.IO.Directory.GetFiles(OutputPath).Length != 0)
@@ -658,8 +660,6 @@ namespace Allabex.DWH2.Testing.TestSuite
                     // GetFiles returns them in no guaranteed order, so with more than one file the
                     // chosen file can differ between runs.
                     var file = System.IO.Directory.GetFiles(OutputPath)[0];
-
-                    LogTool.Begin("Верификация процедуры импорта макета источников данных.", true, -1);
 
                     ProcessUtils.SendProcessInfo("Подготовка к верификации процедуры импорта макета источников данных.");
 
@@ -1587,14 +1587,10 @@ namespace Allabex.DWH2.Testing.TestSuite
                         if (list.Opened)
                         {
                             ProcessUtils.SendProcessInfo("Список объектов открыт.");
+                            list.WaitUnFog();
 
                             if (list.SelectRandomObject())
                             {
-                                // Here the wait comes after the random selection, not before it as
-                                // in the other object-list tests. Selection then runs while the
-                                // list may still be loading.
-                                list.WaitUnFog();
-
                                 ProcessUtils.SendProcessInfo("Открываем список форм.");
                                 list.ListForms();
 
@@ -2124,13 +2120,13 @@ namespace Allabex.DWH2.Testing.TestSuite
         {
             // This works the same way as the import of layouts. It needs files written by an
             // export run, takes the first one, and removes the whole folder at the end.
+            LogTool.Begin("Верификация процедуры импорта источников данных.", true, -1);
+
             if (System.IO.Directory.Exists(OutputPath))
             {
                 if (System.IO.Directory.GetFiles(OutputPath).Length != 0)
                 {
                     var file = System.IO.Directory.GetFiles(OutputPath)[0];
-
-                    LogTool.Begin("Верификация процедуры импорта источников данных.", true, -1);
 
                     ProcessUtils.SendProcessInfo("Подготовка к верификации процедуры импорта источников данных.");
 

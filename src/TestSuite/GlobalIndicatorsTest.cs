@@ -472,8 +472,8 @@ namespace Allabex.DWH2.Testing.TestSuite
         {
             // Import uses the folder that ExportGlobalIndicatorsVerification fills, so this
             // scenario has something to do only if export ran first. With no folder, or an empty
-            // one, it logs that there are no files, skips LogTool.Begin, yet still reaches
-            // LogTool.End below.
+            // one, it logs that there are no files between LogTool.Begin and LogTool.End.
+            LogTool.Begin(@"Верификация процедуры импорта глобальных показателей.");
             if (Directory.Exists(OutputPath))
             {
                 if (Directory.GetFiles(OutputPath).Length > 0)
@@ -482,7 +482,6 @@ namespace Allabex.DWH2.Testing.TestSuite
                     // of that array is not guaranteed, so with several files in the folder the
                     // chosen one can differ between runs.
                     string filePath = Directory.GetFiles(OutputPath)[0];
-                    LogTool.Begin(@"Верификация процедуры импорта глобальных показателей.");
                     ProcessUtils.SendProcessInfo(@"Подготовка к верификации процедуры импорта глобальных показателей.");
                     MainFormTest mainForm = new MainFormTest();
                     if (mainForm.Opened)

@@ -471,6 +471,8 @@ namespace Allabex.DWH2.Testing.TestSuite
             // exists and holds at least one file, so it has to run after
             // ExportReportsRdlVerification in the same session. If the folder is missing or empty,
             // the check only logs that there are no files and then cleans up.
+            LogTool.Begin("Верификация процедуры импорта отчетов RDL.");
+
             if (Directory.Exists(OutputPath))
             {
                 if (Directory.GetFiles(OutputPath).Length > 0)
@@ -480,8 +482,6 @@ namespace Allabex.DWH2.Testing.TestSuite
                     // files in the folder are ignored, and the order the file system lists them in
                     // decides which one is picked.
                     string fileToImport = Directory.GetFiles(OutputPath)[0];
-
-                    LogTool.Begin("Верификация процедуры импорта отчетов RDL.");
 
                     ProcessUtils.SendProcessInfo(string.Format("Подготовка к верификации процедуры импорта отчетов RDL."));
 

@@ -1,12 +1,13 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Threading;
 using Allabex.Core.Testing.Data.UI.Tools;
 
 namespace Allabex.DWH2.Testing.WinViews
 {
     /// <summary>
-    /// Drives the system file-open dialog found by its window title. The dialog must already be on
-    /// screen when the constructor runs.
+    /// Drives the system file-open dialog found by its window title. The constructor waits up to
+    /// about 20 s for the dialog to come on screen.
     /// </summary>
     public class ImportObjectsViewTest
     {
@@ -26,8 +27,8 @@ namespace Allabex.DWH2.Testing.WinViews
            
             try
             {
-                // There are up to 100 lookups with no delay between them. If none succeeds the
-                // handle stays 0 and Opened is false; no exception is thrown.
+                // There are up to 100 lookups, 200 ms apart. If none succeeds the handle stays 0
+                // and Opened is false; no exception is thrown.
                 for (int iteration = 100; iteration > 0; iteration--)
                 {
                     // The match is on the exact window title only, so any other top-level window
@@ -35,6 +36,7 @@ namespace Allabex.DWH2.Testing.WinViews
                     _systemWindowHandle = Win32Utils.FindWindow(null, "Открыть");
                     if (_systemWindowHandle != 0)
                         break;
+                    Thread.Sleep(200);
                 }
             }
             catch (Exception e)

@@ -104,7 +104,7 @@ namespace Allabex.DWH2.Testing.WinViews
                 var hFirstNode = Win32.SendMessage(new HandleRef(null, (IntPtr) _systemTreeViewHandle),
                     Convert.ToUInt32(TV_MESSAGE.TVM_GETNEXTITEM), (int)TVGN.TVGN_ROOT, 0);
                 Win32.SendMessage(new HandleRef(null, (IntPtr) _systemTreeViewHandle),
-                    Convert.ToUInt32(TV_MESSAGE.TVM_SELECTITEM), (int)TVGN.TVGN_CHILD, (int)hFirstNode);
+                    Convert.ToUInt32(TV_MESSAGE.TVM_SELECTITEM), (int)TVGN.TVGN_CARET, (int)hFirstNode);
             }
         }
 
@@ -113,10 +113,10 @@ namespace Allabex.DWH2.Testing.WinViews
             const int MAX_PATH = 260;
             var tv = new TVITEM();
             //выделяем память
-            var memPtr = LocalAlloc(0x40, (uint) MAX_PATH);
+            // cchTextMax counts characters, and each UTF-16 character takes 2 bytes.
+            var memPtr = LocalAlloc(0x40, (uint) MAX_PATH * 2);
             tv.mask = (uint) TV_ITEM_MASK.TVIF_TEXT;
             tv.hItem = nodeHandle; //определенный элемент
-            // cchTextMax counts characters, but the buffer is MAX_PATH bytes long.
             tv.cchTextMax = MAX_PATH;
             tv.pszText = memPtr;
             SendMessageTVI(tvHandle, (int) TV_MESSAGE.TVM_GETITEMW, 0, ref tv);
