@@ -275,7 +275,6 @@ namespace Allabex.DWH2.WinViews.UI
     public class EntityItemView : WinView
     {
         public Entity EntityQA { get; private set; }
-        // Multiline: Mono's single-line TextBox takes a long typed text very slowly (minutes for 1000 letters).
         public readonly LabelTextEditor TextCodeQA = new LabelTextEditor { Dock = DockStyle.Top };
         public readonly MultilineTextEditor TextNameQA = new MultilineTextEditor { Dock = DockStyle.Top };
         public readonly UltraCheckEditor UceStatusedQA = new UltraCheckEditor { Text = "Аналитический", Width = 150 };

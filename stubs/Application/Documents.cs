@@ -115,7 +115,6 @@ namespace Allabex.DWH2.WinViews.UI
     /// <summary>The designer of an object: code, name, its structure tree and the grid of the selected attribute.</summary>
     public class DocumentDesignerView : WinView
     {
-        // Multiline: see EntityItemView.TextCodeQA.
         public readonly LabelTextEditor TextCodeQa = new LabelTextEditor { Dock = DockStyle.Top };
         public readonly MultilineTextEditor TextNameQa = new MultilineTextEditor { Dock = DockStyle.Top };
         public readonly KSStyledPropertyGrid AttributePropertyGridQa = new KSStyledPropertyGrid { Dock = DockStyle.Fill };
