@@ -177,30 +177,27 @@ namespace Allabex.DWH2.Testing
                     {
                         // Keys are "Type.Method" strings. A reference listed twice counts once,
                         // and every configured screen starts as untested.
-                        Dictionary<string, bool> vieList = new Dictionary<string, bool>();
+                        Dictionary<string, bool> viewList = new Dictionary<string, bool>();
                         foreach (var v in TestTaskParameters.Instance.References)
                         {
-                            string vie = string.Format("{0}.{1}", v.Type, v.Method);
-                            if (!vieList.ContainsKey(vie))
+                            string viewName = string.Format("{0}.{1}", v.Type, v.Method);
+                            if (!viewList.ContainsKey(viewName))
                             {
-                                vieList.Add(vie, false);
+                                viewList.Add(viewName, false);
                             }
                         }
                         // A form name with no matching configured reference is ignored. Coverage
                         // therefore counts only screens present in the settings.
-                        foreach (var vie in forms)
+                        foreach (var viewName in forms)
                         {
-                            if (vieList.ContainsKey(vie))
+                            if (viewList.ContainsKey(viewName))
                             {
-                                vieList[vie] = true;
+                                viewList[viewName] = true;
                             }
                         }
                         // протестировано
-                        int vies1 = vieList.Count;
-                        // vies2 holds the tested screens and vies3 the configured screens never
-                        // reached.
-                        int vies2 = vieList.Count(e => e.Value == true);
-                        var vies3 = vieList.Where(e => e.Value == false).ToList();
+                        int viewsTested = viewList.Count(e => e.Value == true);
+                        var viewsUntested = viewList.Where(e => e.Value == false).ToList();
 
                         var panelTest = new Panel()
                         {
@@ -209,7 +206,7 @@ namespace Allabex.DWH2.Testing
                         };
                         containerPanel.Controls.Add(panelTest);
                         
-                        var vieChartControl = new ChartControl();
+                        var viewChartControl = new ChartControl();
 
                         Series titleSeries = new Series("Полнота тестировния", ViewType.Pie);
                         // The "remaining" slice is drawn when the number of configured screens
@@ -217,16 +214,16 @@ namespace Allabex.DWH2.Testing
                         // screen was never reached. For example, 10 configured screens with 7
                         // matching forms gives slices of 7 and 3. When every configured screen
                         // was reached and the two counts are equal, only the tested slice appears.
-                        if (vieList.Count != forms.Count || vies3.Count > 0)
+                        if (viewList.Count != forms.Count || viewsUntested.Count > 0)
                         {
-                            titleSeries.Points.Add(new SeriesPoint("Протестированно", new double[] { vies2 }));
-                            titleSeries.Points.Add(new SeriesPoint("Осталось (или пропущено)", new double[] { vies3.Count }));
+                            titleSeries.Points.Add(new SeriesPoint("Протестированно", new double[] { viewsTested }));
+                            titleSeries.Points.Add(new SeriesPoint("Осталось (или пропущено)", new double[] { viewsUntested.Count }));
                         }
                         else
                         {
-                            titleSeries.Points.Add(new SeriesPoint("Протестированно", new double[] { vies2 }));
+                            titleSeries.Points.Add(new SeriesPoint("Протестированно", new double[] { viewsTested }));
                         }
-                        vieChartControl.Series.Add(titleSeries);
+                        viewChartControl.Series.Add(titleSeries);
 
                         // Apply label pattern and specify the label position within sectors.
                         DevExpress.XtraCharts.PieSeriesLabel label = (DevExpress.XtraCharts.PieSeriesLabel)titleSeries.Label;
@@ -248,9 +245,9 @@ namespace Allabex.DWH2.Testing
                         view.RuntimeExploding = true;
 
                         // Hide the legend (if necessary).
-                        vieChartControl.Legend.Visibility = DevExpress.Utils.DefaultBoolean.False;
-                        vieChartControl.Dock = DockStyle.Left;
-                        panelTest.Controls.Add(vieChartControl);
+                        viewChartControl.Legend.Visibility = DevExpress.Utils.DefaultBoolean.False;
+                        viewChartControl.Dock = DockStyle.Left;
+                        panelTest.Controls.Add(viewChartControl);
 
                         // ошибки
                         string mtError = MessageType.Error.ToString();
@@ -302,7 +299,7 @@ namespace Allabex.DWH2.Testing
                 }
                 containerPanel.ResumeLayout();
             }
-            catch (Exception exception)
+            catch (Exception)
             {
                 containerPanel.ResumeLayout();
             }
@@ -316,9 +313,6 @@ namespace Allabex.DWH2.Testing
         public static void All(Int32 productLink, DateTime fromDateTime, DateTime toDateTime
             , ChartControl chart)
         {
-            Int32 productLink_ = productLink;
-            DateTime fromDateTime_ = fromDateTime;
-            DateTime toDateTime_ = toDateTime;
             // The series are looked up by name, and the indexer yields null when the chart has
             // none with that name. A fresh series is then created.
             Series desktopSeries = chart.Series["Desktop"];
@@ -353,7 +347,7 @@ namespace Allabex.DWH2.Testing
                 var succ = TestTaskStatus.Pass.ToString();
                 // Only tasks with status Pass and a finish date are taken. The range filters on
                 // date_execute, while points are placed at date_finished.
-                var etasks = helper.tasks.Where(t => t.product_link == productLink_ && t.status == succ && t.date_execute >= fromDateTime_ && t.date_execute <= toDateTime_ && t.date_finished != null).ToList();
+                var etasks = helper.tasks.Where(t => t.product_link == productLink && t.status == succ && t.date_execute >= fromDateTime && t.date_execute <= toDateTime && t.date_finished != null).ToList();
                 foreach (var etask in etasks)
                 {
                     // This issues one count query per task, so a wide range means many round
@@ -365,14 +359,14 @@ namespace Allabex.DWH2.Testing
                     {
                         if (etask.date_finished != null)
                         {
-                            webSeries.Points.Add(new SeriesPoint(etask.date_finished.Value, Convert.ToInt32(errors)));
+                            webSeries.Points.Add(new SeriesPoint(etask.date_finished.Value, errors));
                         }
                     }
                     else
                     {
                         if (etask.date_finished != null)
                         {
-                            desktopSeries.Points.Add(new SeriesPoint(etask.date_finished.Value, Convert.ToInt32(errors)));
+                            desktopSeries.Points.Add(new SeriesPoint(etask.date_finished.Value, errors));
                         }
                     }
                 }
