@@ -768,9 +768,9 @@ namespace Allabex.DWH2.Testing.TestSuite
                                     {
                                         ProcessUtils.SendProcessInfo("Удаляем выбранную форму.");
                                         dictionaryFormView.Delete();
-                                        var needSaveView = new ChooseFormTest();
-                                        if (needSaveView.Opened)
-                                            needSaveView.YesClick();
+                                        var confirmView = new ChooseFormTest();
+                                        if (confirmView.Opened)
+                                            confirmView.YesClick();
                                         // The list is allowed to unfog after the deletion before
                                         // the report window is looked for.
                                         dictionaryFormView.WaitUnFog();
@@ -1308,9 +1308,8 @@ namespace Allabex.DWH2.Testing.TestSuite
                                 TestingUtils.SetCellValue(exportForm.PropertiesGrid, "Наименование", TestingUtils.GenerateText(1000));
                                 // The import tests read OutputPath, so the dictionary import
                                 // takes what is written here.
-                                string pathForExport = OutputPath;
-                                ProcessUtils.SendProcessInfo("Указываем путь \"" + pathForExport + "\" для выгрузки.");
-                                TestingUtils.Write(exportForm.TextBoxForPath, pathForExport);
+                                ProcessUtils.SendProcessInfo("Указываем путь \"" + OutputPath + "\" для выгрузки.");
+                                TestingUtils.Write(exportForm.TextBoxForPath, OutputPath);
                                 ProcessUtils.SendProcessInfo("Запускаем процедуру экспорта.");
                                 TestingUtils.Clicking(exportForm.UltraButtonContinue);
                                 // A yes/no question may come first and an OK message after it.
@@ -1908,9 +1907,9 @@ namespace Allabex.DWH2.Testing.TestSuite
                         // to be found. The second wait lets the list settle again after the
                         // message is closed.
                         entityView.WaitUnFog();
-                        var htmlForm = new ChooseFormTest();
-                        if (htmlForm.Opened)
-                            htmlForm.OkClick();
+                        var chooseForm = new ChooseFormTest();
+                        if (chooseForm.Opened)
+                            chooseForm.OkClick();
                         entityView.WaitUnFog();
                     }
                     else
