@@ -225,19 +225,19 @@ namespace Allabex.DWH2.Testing
         /// Поиск всех узлов, которые соответствуют сущностям
         /// </summary>
         /// <param name="nodes">Коллекция узлов</param>
-        /// <param name="pathes">Список найденных узлов</param>
-        private static List<UltraTreeNode> FindNodesEntity(TreeNodesCollection nodes, List<UltraTreeNode> pathes)
+        /// <param name="foundNodes">Список найденных узлов</param>
+        private static List<UltraTreeNode> FindNodesEntity(TreeNodesCollection nodes, List<UltraTreeNode> foundNodes)
         {
             foreach (UltraTreeNode node in nodes)
             {
                 if (node.Tag is EntityItemAttributeTag)//Узлы соотв-ие сущностям
-                    pathes.Add(node);
+                    foundNodes.Add(node);
                 // The search goes depth-first, and the same list is passed down and returned, so
                 // nodes come back in tree preorder.
                 if (node.Nodes.Count > 0)
-                    pathes = FindNodesEntity(node.Nodes, pathes);
+                    foundNodes = FindNodesEntity(node.Nodes, foundNodes);
             }
-            return pathes;
+            return foundNodes;
         }
 
         /// <summary>
@@ -334,16 +334,16 @@ namespace Allabex.DWH2.Testing
 		public static void SelectGridItem(this KSStyledPropertyGrid grid, string functionName)
         {
             WaitLong();
-            GridItem formatitem = null;
+            GridItem gridItem = null;
             MainThreadSynchronizationContext.Send(delegate
             {
                 try
                 {
-                    // First throws when no item has this label. The catch leaves formatitem null,
+                    // First throws when no item has this label. The catch leaves gridItem null,
                     // so the later steps skip the selection, but F4 is still sent.
-                    formatitem = grid.EnumerateAllItems().First(item => item.Label == functionName);
+                    gridItem = grid.EnumerateAllItems().First(item => item.Label == functionName);
                     grid.Focus();
-                    formatitem.Select();
+                    gridItem.Select();
                 }
                 catch (Exception)
                 {
@@ -355,8 +355,8 @@ namespace Allabex.DWH2.Testing
             {
                 try
                 {
-                    if (formatitem != null)
-                        formatitem.Select();
+                    if (gridItem != null)
+                        gridItem.Select();
                 }
                 catch (Exception)
                 {
@@ -366,12 +366,12 @@ namespace Allabex.DWH2.Testing
             SendKeys.SendWait("{F4}");
             // F4 opens the value drop-down, and its holder form is looked up by type name from
             // this thread, up to 100 × 500 ms, so the UI thread stays free to show it.
-            var _holder = formatitem != null ? FindOpenForm("DropDownHolder") : null;
+            var _holder = gridItem != null ? FindOpenForm("DropDownHolder") : null;
             MainThreadSynchronizationContext.Send((d) =>
             {
                 try
                 {
-                    if (formatitem != null)
+                    if (gridItem != null)
                     {
                         var _listbox = _holder.Controls[0] as ListBox;
                         if (_listbox != null)
@@ -665,7 +665,7 @@ namespace Allabex.DWH2.Testing
             Thread.Sleep(Pause);
             // The item is looked up before the UI-thread calls. First throws when no label
             // matches, and that exception reaches the caller.
-            var formatitem = grid.EnumerateAllItems().First(item => item.Label == propertyName);
+            var gridItem = grid.EnumerateAllItems().First(item => item.Label == propertyName);
             MainThreadSynchronizationContext.Send((d) =>
             {
                 grid.Focus();
@@ -673,7 +673,7 @@ namespace Allabex.DWH2.Testing
             Thread.Sleep(Pause);
             MainThreadSynchronizationContext.Send((d) =>
             {
-                formatitem.Select();
+                gridItem.Select();
             }, null);
             Thread.Sleep(Pause);
             // F4 opens the editor for the selected property. The text-edit form is looked for
@@ -874,7 +874,7 @@ namespace Allabex.DWH2.Testing
         {
             // FindOpenForms returns the visible open forms of these listed types, so ChooseForm and
             // HtmlForm ones are the only forms looked at here.
-            List<Type> ignoreTypes = new List<Type> { typeof(ChooseForm), typeof(HtmlForm) };
+            List<Type> formTypes = new List<Type> { typeof(ChooseForm), typeof(HtmlForm) };
             try
             {
 
@@ -883,7 +883,7 @@ namespace Allabex.DWH2.Testing
                 // them and returns null. A loop of 0 or less still makes one try.
                 while (_res == null)
                 {
-                    foreach (var curForm in Allabex.Core.Testing.Tools.TestingUtils.FindOpenForms(ignoreTypes))
+                    foreach (var curForm in Allabex.Core.Testing.Tools.TestingUtils.FindOpenForms(formTypes))
                     {
                         bool exists = false;
                         MainThreadSynchronizationContext.Send((d) =>
