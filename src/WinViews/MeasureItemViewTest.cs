@@ -68,12 +68,12 @@ namespace Allabex.DWH2.Testing.WinViews
 
                 if (form is MeasureItemView)
                 {
-                    var mypdf = form as MeasureItemView;
+                    var view = form as MeasureItemView;
                     // Waits while the host container is fogged, polling every 500 ms; with i at 60
                     // the wait stops after about 30 seconds, and on timeout the form is still
                     // accepted as opened.
                     i = 60;
-                    while (mypdf.HostContainer.IsFogged)
+                    while (view.HostContainer.IsFogged)
                     {
                         // Error boxes are checked on every poll, since one can appear while the
                         // form is still fogged and stop it from ever clearing.
@@ -84,7 +84,7 @@ namespace Allabex.DWH2.Testing.WinViews
                     }
                     // _form is assigned only once the wait is over, so the control properties
                     // below are null until Opened has returned true.
-                    _form = mypdf;
+                    _form = view;
                     TestingUtils.Synchronize(delegate
                     {
                         TestingForms.Add(new StructForm(_form.Handle, _form.GetType()));

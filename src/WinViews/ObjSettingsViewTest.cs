@@ -50,18 +50,18 @@ namespace Allabex.DWH2.Testing.WinViews
                 }
                 if (form is ObjSettingsView)
                 {
-                    var mypdf = form as ObjSettingsView;
+                    var view = form as ObjSettingsView;
                     // Fog wait capped at about 30 seconds (60 × 500 ms), checking for error boxes
                     // on each pass.
                     var i = 60;
-                    while (mypdf.HostContainer.IsFogged)
+                    while (view.HostContainer.IsFogged)
                     {
                         TestingUtils.FindErrorForm();
                         if (i <= 0) break;
                         i--;
                         Thread.Sleep(500);
                     }
-                    _form=mypdf;
+                    _form=view;
                     TestingUtils.Synchronize(delegate
                     {
                         TestingForms.Add(new StructForm(_form.Handle, _form.GetType()));

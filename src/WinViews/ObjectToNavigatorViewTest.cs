@@ -53,18 +53,18 @@ namespace Allabex.DWH2.Testing.WinViews
                 }
                 if (form is ObjectToNavigatorView)
                 {
-                    var mypdf = form as ObjectToNavigatorView;
+                    var view = form as ObjectToNavigatorView;
                     // Up to 60 polls of 500 ms, about 30 seconds; once that is used up the form is
                     // accepted even if it is still fogged.
                     var i = 60;
-                    while (mypdf.HostContainer.IsFogged)
+                    while (view.HostContainer.IsFogged)
                     {
                         TestingUtils.FindErrorForm();
                         if (i <= 0) break;
                         i--;
                         Thread.Sleep(500);
                     }
-                    _form=mypdf;
+                    _form=view;
                     TestingUtils.Synchronize(delegate
                     {
                         TestingForms.Add(new StructForm(_form.Handle, _form.GetType()));

@@ -51,18 +51,18 @@ namespace Allabex.DWH2.Testing.WinViews
                 }
                 if (form is PivotDesignerView)
                 {
-                    var mypdf = form as PivotDesignerView;
+                    var view = form as PivotDesignerView;
                     // Fog wait of at most about 30 seconds (60 × 500 ms); after that the designer
                     // is accepted regardless.
                     var i = 60;
-                    while (mypdf.HostContainer.IsFogged)
+                    while (view.HostContainer.IsFogged)
                     {
                         TestingUtils.FindErrorForm();
                         if (i <= 0) break;
                         i--;
                         Thread.Sleep(500);
                     }
-                    _form=mypdf;
+                    _form=view;
                     TestingUtils.Synchronize(delegate
                     {
                         TestingForms.Add(new StructForm(_form.Handle, _form.GetType()));

@@ -50,18 +50,18 @@ namespace Allabex.DWH2.Testing.WinViews
                 }
                 if (form is RdlDesignerView)
                 {
-                    var mypdf = form as RdlDesignerView;
+                    var view = form as RdlDesignerView;
                     // Polls every 500 ms up to 60 times, about 30 seconds, checking for errors on
                     // each pass.
                     var i = 60;
-                    while (mypdf.HostContainer.IsFogged)
+                    while (view.HostContainer.IsFogged)
                     {
                         TestingUtils.FindErrorForm();
                         if (i <= 0) break;
                         i--;
                         Thread.Sleep(500);
                     }
-                    _form=mypdf;
+                    _form=view;
                     TestingUtils.Synchronize(delegate
                     {
                         TestingForms.Add(new StructForm(_form.Handle, _form.GetType()));

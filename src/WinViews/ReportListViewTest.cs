@@ -85,18 +85,18 @@ namespace Allabex.DWH2.Testing.WinViews
                 }
                 if (form is ReportListView)
                 {
-                    var mypdf = form as ReportListView;
+                    var view = form as ReportListView;
                     var i = 60;
                     // Fog wait capped at about 30 seconds; a form that is still fogged is
                     // accepted, so callers can use WaitUnFog afterwards.
-                    while (mypdf.HostContainer.IsFogged)
+                    while (view.HostContainer.IsFogged)
                     {
                         TestingUtils.FindErrorForm();
                         if (i <= 0) break;
                         i--;
                         Thread.Sleep(500);
                     }
-                    _form=mypdf;
+                    _form=view;
                     TestingUtils.Synchronize(delegate
                     {
                         TestingForms.Add(new StructForm(_form.Handle, _form.GetType()));
