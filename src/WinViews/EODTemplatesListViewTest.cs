@@ -180,10 +180,10 @@ namespace Allabex.DWH2.Testing.WinViews
 		/// </summary>
 		public bool SelectRandomTemplate()
 		{
-			string message;
-			if (TestingUtils.SelectRandomItem(DwhGrid, out message))
+			string name;
+			if (TestingUtils.SelectRandomItem(DwhGrid, out name))
 			{
-				Core.Testing.Tools.ProcessUtils.SendProcessInfo("Выбираем произвольный шаблон ЭОД " + message + ".");
+				Core.Testing.Tools.ProcessUtils.SendProcessInfo("Выбираем произвольный шаблон ЭОД " + name + ".");
 				return true;
 			}
 			return false;

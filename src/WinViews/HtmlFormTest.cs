@@ -56,11 +56,9 @@ namespace Allabex.DWH2.Testing.WinViews
                 if (form is Core.WinViews.Forms.HtmlForm)
                 {
                     // HTML-форма
-                    var localForm = (Core.WinViews.Forms.HtmlForm)form;
-
                     // Unlike the view wrappers, this one does not wait for fog. The form is
                     // registered as soon as it is found.
-                    _form = localForm;
+                    _form = (Core.WinViews.Forms.HtmlForm)form;
                     TestingUtils.Synchronize(d =>
                         TestingForms.Add(new StructForm(_form.Handle, _form.GetType())));
 
